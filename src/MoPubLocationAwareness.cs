@@ -1,0 +1,6 @@
+public enum MoPubLocationAwareness
+{
+	TRUNCATED = 0,
+	DISABLED = 1,
+	NORMAL = 2,
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIHandlerStart : MonoBehaviour 
+{
+	InputField anteInp;
+	InputField cashInp;
+	InputField flushInp;
+	InputField straightInp;
+	GlobalData globalData;
+
+	// Use this for initialization
+	void Start () 
+	{
+		cashInp = GameObject.Find("Inp_Cash").GetComponent<InputField> ();
+		anteInp = GameObject.Find("Inp_Ante").GetComponent<InputField> ();
+		flushInp = GameObject.Find("Inp_Flush").GetComponent<InputField> ();
+		straightInp = GameObject.Find("Inp_Straight").GetComponent<InputField> ();
+		globalData = GameObject.Find("globalData").GetComponent<GlobalData> ();		
+		
+		// Set default value
+		globalData.playerCash = 1000;
+		globalData.anteWager = 25;
+		globalData.bonusFlush = 25;
+		globalData.bonusStraight = 25;
+	}
+	
+	public void OnBackClicked()
+	{
+		globalData.playSound ("button");
+		Application.LoadLevel ("mainmenu");
+	}
+
+	public void OnStartClicked()
+	{
+		globalData.playerCash = Mathf.Clamp(System.Convert.ToInt32 (cashInp.text),10,100000);
+		globalData.anteWager = Mathf.Clamp(System.Convert.ToInt32 (anteInp.text),1,10000);
+		globalData.bonusFlush = Mathf.Clamp(System.Convert.ToInt32 (flushInp.text),0,10000);
+		globalData.bonusStraight = Mathf.Clamp(System.Convert.ToInt32 (straightInp.text),0,10000);
+
+		globalData.playSound ("button");
+		Application.LoadLevel ("play");
+	}
+}
