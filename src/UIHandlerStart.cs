@@ -23,6 +23,10 @@ public class UIHandlerStart : MonoBehaviour
 		globalData.anteWager = 25;
 		globalData.bonusFlush = 25;
 		globalData.bonusStraight = 25;
+		cashInp.text = globalData.playerCash.ToString();
+		anteInp.text = globalData.anteWager.ToString();
+		flushInp.text = globalData.bonusFlush.ToString();
+		straightInp.text = globalData.bonusStraight.ToString();
 	}
 	
 	public void OnBackClicked()
