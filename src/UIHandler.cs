@@ -65,8 +65,6 @@ public class UIHandler : MonoBehaviour
 
 		isfolding = false;
 
-		checkGameover ();
-		
 		mainLogic.payBonusOnFold ();
 		if (dlgResult.GetComponent<Animator> ().GetBool ("ShowResultDlg"))
 		{
@@ -74,6 +72,8 @@ public class UIHandler : MonoBehaviour
 			dlgResult.GetComponent<Animator> ().SetBool ("ShowResultDlg", false);
 		}	
 
+		checkGameover ();
+		
 		while (dlgPause.GetComponent<Animator> ().GetBool ("ShowPauseDlg"))
 		{
 			yield return new WaitForSeconds (0.5f);
