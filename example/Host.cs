@@ -127,16 +127,16 @@ public class Host
 		Animator pause = Make<Animator>("PauseDlg"), bet = Make<Animator>("BetDlg"), help = Make<Animator>("helpbox");
 		Func<bool> paused = () => pause.GetBool("ShowPauseDlg"), betting = () => bet.GetBool("ShowBetDlg");
 		// The pause and bet dialogs cover the buttons outside them.
-		Func<bool> free = () => !paused() && !betting();
+		Func<bool> free = () => !paused() && !betting(), calling = () => free() && call.GetBool("ShowCallDlg");
 
 		logic.ui = ui.gameObject;
 		logic.dlgCall = call.gameObject;
 		logic.dlgResult = result.gameObject;
 		logic.dlgBet = bet.gameObject;
-		AddButton("fold", "Fold", ui.OnFoldClick, () => free() && call.GetBool("ShowCallDlg"));
-		logic.btnCall1 = AddButton("call1", "Call 1x", ui.OnCall1Click, () => free() && call.GetBool("ShowCallDlg"));
-		logic.btnCall2 = AddButton("call2", "Call 2x", ui.OnCall2Click, () => free() && call.GetBool("ShowCallDlg"));
-		logic.btnCall3 = AddButton("call3", "Call 3x", ui.OnCall3Click, () => free() && call.GetBool("ShowCallDlg"));
+		AddButton("fold", "Fold", ui.OnFoldClick, calling);
+		logic.btnCall1 = AddButton("call1", "Call 1x", ui.OnCall1Click, calling);
+		logic.btnCall2 = AddButton("call2", "Call 2x", ui.OnCall2Click, calling);
+		logic.btnCall3 = AddButton("call3", "Call 3x", ui.OnCall3Click, calling);
 		AddButton("pause", "Pause", ui.OnPauseClick, free);
 		AddButton("continue", "btnContinue", ui.OnContinueClick, paused);
 		AddButton("exit", "Exit", ui.OnExitClick, paused);
@@ -223,7 +223,7 @@ public class Host
 			+ ", the dealer's " + string.Join(" ", cards.Skip(7).Where((c, i) => best[i + 7])));
 		Transform[] all = UnityEngine.Object.FindObjectsOfType<Transform>();
 		Show(3, "Coins: " + all.Count(t => t.name == "coin(Clone)"));
-		GameObject effect = all.Select(t => t.gameObject).FirstOrDefault(o => effects.Contains(o.name.Replace("(Clone)", "")) && o.name.EndsWith("(Clone)"));
+		GameObject effect = all.Select(t => t.gameObject).FirstOrDefault(o => effects.Any(name => o.name == name + "(Clone)"));
 		if (effect != null && effect != lastEffect) Say("Effect: " + effect.name.Replace("(Clone)", ""));
 		lastEffect = effect;
 	}
