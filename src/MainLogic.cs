@@ -101,7 +101,7 @@ public class MainLogic : MonoBehaviour {
 					                   0f, rotstart.w, 0.3f, rotend.w));
 				animctrl.AddClip(leaveanim, "leave");
 				animctrl.Play("leave");
-				globalData.playSound("card");
+				if(globalData) globalData.playSound("card");
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
@@ -135,8 +135,8 @@ public class MainLogic : MonoBehaviour {
 		cashText.text = playerCash.ToString();
 		stackCoins();
 
-		payText.transform.position.Set(-2.488f, 0, -1.985f);
-		payText.GetComponent<Animator>().rootPosition.Set(-2.488f, 0, -1.985f);
+		payText.transform.position = new Vector3(-2.488f, 0, -1.985f);
+		payText.GetComponent<Animator>().rootPosition = new Vector3(-2.488f, 0, -1.985f);
 		payText.text = "-" + (anteWager+bonusFlush+bonusStraight).ToString();
 		payText.GetComponent<Animator>().SetTrigger("Lost");
 
@@ -176,7 +176,7 @@ public class MainLogic : MonoBehaviour {
 				                   0f, rotstart.w, 0.5f, rotend.w));	
 			obj.GetComponent<Animation>().AddClip(enteranim, "enter");
 			obj.GetComponent<Animation>().Play("enter");
-			globalData.playSound("card");
+			if(globalData) globalData.playSound("card");
 			yield return new WaitForSeconds(0.15f);
 			// Adds an extra pause after the player's seventh card, before the dealer's cards come
 			// in.
@@ -568,6 +568,7 @@ public class MainLogic : MonoBehaviour {
 			cardSet[randnum] = buf;
 
 			cardSet[i].used = false;
+			cardSet[randnum].used = false;
 		}
 	}
 

@@ -37,10 +37,12 @@ public class UIHandlerStart : MonoBehaviour
 
 	public void OnStartClicked()
 	{
-		globalData.playerCash = Mathf.Clamp(System.Convert.ToInt32 (cashInp.text),10,100000);
-		globalData.anteWager = Mathf.Clamp(System.Convert.ToInt32 (anteInp.text),1,10000);
-		globalData.bonusFlush = Mathf.Clamp(System.Convert.ToInt32 (flushInp.text),0,10000);
-		globalData.bonusStraight = Mathf.Clamp(System.Convert.ToInt32 (straightInp.text),0,10000);
+		// An empty or unreadable field keeps the value it showed at the start.
+		int val;
+		globalData.playerCash = Mathf.Clamp(int.TryParse (cashInp.text, out val) ? val : globalData.playerCash,10,100000);
+		globalData.anteWager = Mathf.Clamp(int.TryParse (anteInp.text, out val) ? val : globalData.anteWager,1,10000);
+		globalData.bonusFlush = Mathf.Clamp(int.TryParse (flushInp.text, out val) ? val : globalData.bonusFlush,0,10000);
+		globalData.bonusStraight = Mathf.Clamp(int.TryParse (straightInp.text, out val) ? val : globalData.bonusStraight,0,10000);
 
 		globalData.playSound ("button");
 		Application.LoadLevel ("play");

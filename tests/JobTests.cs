@@ -65,6 +65,12 @@ public class JobTests
 		GlobalData data = GameObject.Find("globalData").GetComponent<GlobalData>();
 		Assert.Equal(new[] { 100000, 1, 0, 10000 }, new[] { data.playerCash, data.anteWager, data.bonusFlush, data.bonusStraight });
 		Assert.Equal(100000 - 1 - 10000, Logic.playerCash);
+		host = Launch();
+		host.Do("start");
+		host.Do("cash");
+		host.Do("ante 99999999999");
+		host.Do("start");
+		Assert.Equal(1000 - 75, Logic.playerCash);
 	}
 
 	[Fact]
@@ -83,6 +89,13 @@ public class JobTests
 		Assert.Equal("Ante: 25", Shown("Call dialog"));
 		Assert.NotNull(GameObject.Find("Flush bet marker"));
 		Assert.Equal("25", Shown("Straight bet"));
+		// Started on its own, the table deals with its fallback wagers.
+		Launch();
+		Object.Destroy(GameObject.Find("globalData"));
+		Application.LoadLevel("play");
+		Engine.Run(5);
+		Assert.Equal(96, Logic.playerCash);
+		Assert.True(Showing("CallDlg", "ShowCallDlg"));
 	}
 
 	[Fact]
@@ -113,9 +126,13 @@ public class JobTests
 		Assert.True(Showing("ResultDlg", "ShowResultDlg"));
 		Assert.Equal("Flush Bet Win 1x", Shown("Result"));
 		Assert.Equal(925 + 25, Logic.playerCash);
+		// The next shuffle passes each card through the first slot, leaving there the K♦ dealt here.
+		foreach (int slot in Enumerable.Repeat(0, 51).Append(51).Concat(Enumerable.Range(0, 14)))
+			Random.queue.Enqueue(slot);
 		Engine.Run(10);
 		Assert.True(Showing("CallDlg", "ShowCallDlg"));
 		Assert.Equal(950 - 75, Logic.playerCash);
+		Assert.Contains("Your cards: K♦ 2♠ 3♠ 4♠ 5♠ 6♠ 7♠\n", Output);
 	}
 
 	[Fact]
