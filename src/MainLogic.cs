@@ -117,7 +117,7 @@ public class MainLogic : MonoBehaviour {
 			}
 		}
 
-		suffleCards();
+		shuffleCards();
 		for(int i = 0; i < 14; i++) {
 			cardInfo card = pickCard();
 
@@ -264,7 +264,7 @@ public class MainLogic : MonoBehaviour {
 			resultText.text = resultText.text + "\nFlush Bet Win " + times_flush.ToString() + "x";
 			lineadded = true;
 		}
-		int times_straight = getBonuseTimes4Straight(playercards);
+		int times_straight = getBonusTimes4Straight(playercards);
 		if(times_straight > 0 && bonusStraight > 0) {
 			playerCash += bonusStraight * times_straight;
 			payText.text = payText.text + (lineadded?", +":"\n+") + (bonusStraight * times_straight).ToString();
@@ -287,7 +287,7 @@ public class MainLogic : MonoBehaviour {
 	public void payBonusOnFold() {
 		cardInfo[] playermaxflush = getMaxFlush(playercards);
 		int times_flush = getBonusTimes4Flush(playermaxflush);
-		int times_straight = getBonuseTimes4Straight(playercards);
+		int times_straight = getBonusTimes4Straight(playercards);
 		bool bPayed = false;
 		if(times_flush > 0 && bonusFlush > 0) {
 			playerCash += bonusFlush * times_flush;
@@ -379,7 +379,7 @@ public class MainLogic : MonoBehaviour {
 		}
 	}
 
-	int getBonuseTimes4Straight(cardInfo[] cards) {
+	int getBonusTimes4Straight(cardInfo[] cards) {
 		List<cardInfo> spades = new List<cardInfo>();
 		List<cardInfo> hearts = new List<cardInfo>();
 		List<cardInfo> diamonds = new List<cardInfo>();
@@ -560,7 +560,7 @@ public class MainLogic : MonoBehaviour {
 	/// <summary>
 	/// Resets used on every card so that pickCard can draw from the full deck again.
 	/// </summary>
-	void suffleCards() {
+	void shuffleCards() {
 		for(int i = 0; i < 52; i++) {
 			cardInfo buf = cardSet[i];
 			int randnum = Random.Range(0,52);
@@ -639,7 +639,7 @@ public class MainLogic : MonoBehaviour {
 		// Limits the ante to half of the starting cash.
 		if(anteWager > playerCashMax/2)
 			anteWager = playerCashMax/2;
-		// The deck must be built before the first round, because suffleCards only reorders the
+		// The deck must be built before the first round, because shuffleCards only reorders the
 		// existing entries.
 		resetCards();
 		StartCoroutine(startRound());

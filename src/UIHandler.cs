@@ -176,15 +176,15 @@ public class UIHandler : MonoBehaviour
 		yield return null;
 	}
 
-	// 'Countinue' button is clicked
+	// 'Continue' button is clicked
 	public void OnContinueClick()
 	{
 		globalData.playSound ("button");
 
-		StartCoroutine (onCountinue ());
+		StartCoroutine (onContinue ());
 	}
 
-	IEnumerator onCountinue()
+	IEnumerator onContinue()
 	{
 		dlgPause.GetComponent<Animator> ().SetBool ("ShowPauseDlg", false);
 		yield return null;
