@@ -312,7 +312,7 @@ public class MainLogic : MonoBehaviour {
 
 	public IEnumerator flipDealerCards() {
 		// Walks through the dealer slots and stops at the first empty one.
-		for(int i = 7; i < usedCardObjs.Length && (bool)usedCardObjs[i]; i++) {
+		for(int i = 7; i < usedCardObjs.Length && usedCardObjs[i]; i++) {
 			GameObject obj = usedCardObjs[i];
 			Animation animctrl = obj.GetComponent<Animation>();
 			AnimationClip flipanim = new AnimationClip();
@@ -610,7 +610,7 @@ public class MainLogic : MonoBehaviour {
 		for(int i = coinObjs.Count; i < coinnum; i++) {
 			GameObject coin = Instantiate(coinMesh, cashText.transform.position + 
 			                              (new Vector3(Random.Range(-0.05f, 0.05f)+0.1f,0.05f*i,Random.Range(-0.05f, 0.05f)+0.4f)), 
-			                              Quaternion.Euler(-90f, (float)Random.Range(0,359),0)) as GameObject;
+			                              Quaternion.Euler(-90f, Random.Range(0,359),0)) as GameObject;
 			coinObjs.Add(coin);
 		}
 	}
@@ -624,11 +624,9 @@ public class MainLogic : MonoBehaviour {
 			bonusFlush = globalData.bonusFlush;
 			bonusStraight = globalData.bonusStraight;
 			objFlush.SetActive(bonusFlush > 0);
-			string val = bonusFlush.ToString();
-			txtFlush.text = txtFlushShadow.text = val;
+			txtFlush.text = txtFlushShadow.text = bonusFlush.ToString();
 			objStraight.SetActive(bonusStraight > 0);
-			val = bonusStraight.ToString();
-			txtStraight.text = txtStraightShadow.text = val;
+			txtStraight.text = txtStraightShadow.text = bonusStraight.ToString();
 		}
 		catch {
 			playerCash = playerCashMax = 100;
