@@ -59,7 +59,7 @@ public class BonusHandler : MonoBehaviour
         dlgBet.GetComponent<Animator>().SetBool("ShowBetDlg", true);
         yield return new WaitForSeconds(0.5f);
 
-        // Something else clears ShowBetDlg when the player closes the dialog; poll until then.
+        // UIHandler.OnBetClick clears ShowBetDlg when the player presses Bet; poll until then.
         while (dlgBet.GetComponent<Animator>().GetBool("ShowBetDlg"))
             yield return new WaitForSeconds(0.5f);
 
